@@ -1,0 +1,6 @@
+namespace InputDialogs {
+    public enum eTextStyleName {
+        TSSD_Rein = 0,
+        Standard = 1,
+    }
+}

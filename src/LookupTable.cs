@@ -1,0 +1,3 @@
+internal class LookupTable {
+    internal static System.Collections.Generic.Dictionary<string, int> Entries;
+}

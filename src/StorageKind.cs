@@ -1,0 +1,8 @@
+internal enum StorageKind {
+    [global::System.Reflection.Obfuscation(Exclude = true, StripAfterObfuscation = false)]
+    Inbuilt = 0,
+    [global::System.Reflection.Obfuscation(Exclude = true, StripAfterObfuscation = false)]
+    ExternalAssembly = 1,
+    [global::System.Reflection.Obfuscation(Exclude = true, StripAfterObfuscation = false)]
+    HDD = 2,
+}
