@@ -1,3 +1,5 @@
+namespace O9;
+
 internal enum StorageKind {
     [global::System.Reflection.Obfuscation(Exclude = true, StripAfterObfuscation = false)]
     Inbuilt = 0,

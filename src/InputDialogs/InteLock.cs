@@ -4,7 +4,7 @@
  * by fixed decrypted text. It writes the block to a file under Comm.ProgramPath and then starts a
  * process on that path. GetLicenseInfo copies three named license values into Comm's Register_
  * fields, and CheckExpirationDate shows validity and expiry. All three read the license through
- * AppRuntime.ApplicationEvents.GetLicense().
+ * Mb.ApplicationEvents.GetLicense().
  */
 using System;
 using System.ComponentModel;
@@ -31,14 +31,14 @@ namespace InputDialogs
                 // Each of these eight lines calls GetMachineCode with a different pattern of six
                 // flags and wraps the result between its own decrypted prefix and the shared
                 // suffix at index 12; only the flags and prefix index differ between entries.
-                string cpu = ResourceDecryptor.DecryptString(8) + ji.HardwareInfo.GetMachineCode(true, true, false, true, true, false) + ResourceDecryptor.DecryptString(12);
-                string disk = ResourceDecryptor.DecryptString(16) + ji.HardwareInfo.GetMachineCode(false, true, false, true, true, false) + ResourceDecryptor.DecryptString(12);
-                string nSM = ResourceDecryptor.DecryptString(20) + ji.HardwareInfo.GetMachineCode(true, false, false, true, true, false) + ResourceDecryptor.DecryptString(12);
-                string n_Bd_MAC = ResourceDecryptor.DecryptString(24) + ji.HardwareInfo.GetMachineCode(true, true, false, false, true, false) + ResourceDecryptor.DecryptString(12);
-                string n_Bd_Total = ResourceDecryptor.DecryptString(28) + ji.HardwareInfo.GetMachineCode(true, true, false, true, false, false) + ResourceDecryptor.DecryptString(12);
-                string nSMM = ResourceDecryptor.DecryptString(32) + ji.HardwareInfo.GetMachineCode(true, false, false, true, false, false) + ResourceDecryptor.DecryptString(12);
-                string c_N = ResourceDecryptor.DecryptString(36) + ji.HardwareInfo.GetMachineCode(true, false, false, false, true, false) + ResourceDecryptor.DecryptString(12);
-                string oSV = ResourceDecryptor.DecryptString(40) + ji.HardwareInfo.GetMachineCode(true, false, false, false, false, false) + ResourceDecryptor.DecryptString(12);
+                string cpu = ResourceDecryptor.DecryptString(8) + Licensing.ActivationLicenseProvider.kj(true, true, false, true, true, false, true) + ResourceDecryptor.DecryptString(12);
+                string disk = ResourceDecryptor.DecryptString(16) + Licensing.ActivationLicenseProvider.kj(false, true, false, true, true, false, true) + ResourceDecryptor.DecryptString(12);
+                string nSM = ResourceDecryptor.DecryptString(20) + Licensing.ActivationLicenseProvider.kj(true, false, false, true, true, false, true) + ResourceDecryptor.DecryptString(12);
+                string n_Bd_MAC = ResourceDecryptor.DecryptString(24) + Licensing.ActivationLicenseProvider.kj(true, true, false, false, true, false, true) + ResourceDecryptor.DecryptString(12);
+                string n_Bd_Total = ResourceDecryptor.DecryptString(28) + Licensing.ActivationLicenseProvider.kj(true, true, false, true, false, false, true) + ResourceDecryptor.DecryptString(12);
+                string nSMM = ResourceDecryptor.DecryptString(32) + Licensing.ActivationLicenseProvider.kj(true, false, false, true, false, false, true) + ResourceDecryptor.DecryptString(12);
+                string c_N = ResourceDecryptor.DecryptString(36) + Licensing.ActivationLicenseProvider.kj(true, false, false, false, true, false, true) + ResourceDecryptor.DecryptString(12);
+                string oSV = ResourceDecryptor.DecryptString(40) + Licensing.ActivationLicenseProvider.kj(true, false, false, false, false, false, true) + ResourceDecryptor.DecryptString(12);
                 // The order here fixes the order of entries in the written text, cpu first and oSV
                 // last, followed by eight more fixed decrypted pieces.
                 result += cpu + disk + nSM + n_Bd_MAC + n_Bd_Total + nSMM + c_N + oSV;
@@ -65,12 +65,12 @@ namespace InputDialogs
             {
                 // Only an Activated license is read; otherwise the Register_ fields keep the
                 // defaults from Comm's static constructor.
-                if (AppRuntime.ApplicationEvents.GetLicense().GetStatus() == MY.ActivationStatus.Activated)
+                if (Mb.ApplicationEvents.GetLicense().GetEffectiveLicenseType() == MY.ActivationStatus.Activated)
                 {
-                    for (int i = 0; i < AppRuntime.ApplicationEvents.GetLicense().GetLicenseValues().Count; i++)
+                    for (int i = 0; i < Mb.ApplicationEvents.GetLicense().GetProperties().Count; i++)
                     {
-                        string key = AppRuntime.ApplicationEvents.GetLicense().GetLicenseValues().GetKey(i).ToString();
-                        string value = AppRuntime.ApplicationEvents.GetLicense().GetLicenseValues().GetByIndex(i).ToString();
+                        string key = Mb.ApplicationEvents.GetLicense().GetProperties().GetKey(i).ToString();
+                        string value = Mb.ApplicationEvents.GetLicense().GetProperties().GetByIndex(i).ToString();
                         // Each key is upper-cased before it is compared with the decrypted names,
                         // unknown keys are skipped, and a key that repeats leaves the later value
                         // in place.
@@ -88,8 +88,8 @@ namespace InputDialogs
 
         public static void CheckExpirationDate()
         {
-            bool isVaild = AppRuntime.ApplicationEvents.GetLicense().IsValid();
-            DateTime expiration = AppRuntime.ApplicationEvents.GetLicense().ExpirationDate;
+            bool isVaild = Mb.ApplicationEvents.GetLicense().GetIsValid();
+            DateTime expiration = Mb.ApplicationEvents.GetLicense().ExpirationDate;
             // Each value gets its own modal box, so the second appears only after the first is
             // closed; the date uses DateTime.ToString and so follows the current culture's format.
             MessageBox.Show(ResourceDecryptor.DecryptString(96) + isVaild.ToString());

@@ -64,16 +64,16 @@ namespace Licensing
                             resourceReader.Close();
                             SharedKeyTable = new KeyTable(1024);
                             offset = 0;
-                            SharedKeyTable.jDe = new BigNumber(rl(ref offset, keyData));
-                            SharedKeyTable.SDg = new BigNumber(rl(ref offset, keyData));
+                            SharedKeyTable.Modulus = new BigNumber(rl(ref offset, keyData));
+                            SharedKeyTable.Exponent = new BigNumber(rl(ref offset, keyData));
                             if (offset < keyData.Length - 1)
                             {
-                                SharedKeyTable.ADq = new BigNumber(rl(ref offset, keyData));
-                                SharedKeyTable.vDI = new BigNumber(rl(ref offset, keyData));
-                                SharedKeyTable.jDL = new BigNumber(rl(ref offset, keyData));
-                                SharedKeyTable.QDY = new BigNumber(rl(ref offset, keyData));
-                                SharedKeyTable.XDb = new BigNumber(rl(ref offset, keyData));
-                                SharedKeyTable.ODJ = new BigNumber(rl(ref offset, keyData));
+                                SharedKeyTable.PrimeP = new BigNumber(rl(ref offset, keyData));
+                                SharedKeyTable.PrimeQ = new BigNumber(rl(ref offset, keyData));
+                                SharedKeyTable.ExponentP = new BigNumber(rl(ref offset, keyData));
+                                SharedKeyTable.ExponentQ = new BigNumber(rl(ref offset, keyData));
+                                SharedKeyTable.CrtCoefficient = new BigNumber(rl(ref offset, keyData));
+                                SharedKeyTable.PrivateExponent = new BigNumber(rl(ref offset, keyData));
                             }
                         }
                     }

@@ -193,20 +193,20 @@ namespace Licensing
 
             public void ActivateAsyncWithState(byte[] license, object userState)
             {
-                if ((this.Sh == null))
+                if ((this.activateCompletedCallback == null))
                 {
-                    this.Sh = new System.Threading.SendOrPostCallback(this.OnActivateOperationCompleted);
+                    this.activateCompletedCallback = new System.Threading.SendOrPostCallback(this.OnActivateOperationCompleted);
                 }
                 this.InvokeAsync(ResourceDecryptor.DecryptString(1384), new object[] {
-                                license }, this.Sh, userState);
+                                license }, this.activateCompletedCallback, userState);
             }
 
             private void OnActivateOperationCompleted(object arg)
             {
-                if ((this.wi != null))
+                if ((this.activationOptions != null))
                 {
                     InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                    this.wi(this, new ActivateCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                    this.activationOptions(this, new ActivateCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
                 }
             }
 
@@ -214,25 +214,25 @@ namespace Licensing
             {
                 add
                 {
-                    ActivationOptions current = this.wi;
+                    ActivationOptions current = this.activationOptions;
                     ActivationOptions previous;
                     do
                     {
                         previous = current;
                         ActivationOptions combined = ((ActivationOptions)(System.Delegate.Combine(previous, value)));
-                        current = System.Threading.Interlocked.CompareExchange(ref this.wi, combined, previous);
+                        current = System.Threading.Interlocked.CompareExchange(ref this.activationOptions, combined, previous);
                     }
                     while ((current != previous));
                 }
                 remove
                 {
-                    ActivationOptions current = this.wi;
+                    ActivationOptions current = this.activationOptions;
                     ActivationOptions previous;
                     do
                     {
                         previous = current;
                         ActivationOptions combined = ((ActivationOptions)(System.Delegate.Remove(previous, value)));
-                        current = System.Threading.Interlocked.CompareExchange(ref this.wi, combined, previous);
+                        current = System.Threading.Interlocked.CompareExchange(ref this.activationOptions, combined, previous);
                     }
                     while ((current != previous));
                 }
@@ -400,7 +400,7 @@ namespace Licensing
                     {
                         Monitor.Enter(obj = SyncRoot, ref lockTaken);
                         licenseState.nr++;
-                        AppRuntime.ApplicationEvents.LsZ().Inc(licenseState.nr);
+                        Mb.ApplicationEvents.LsZ().Executions = licenseState.nr;
                         WriteLicenseStores(ref licenseState, licenseType, true, null);
                         if (licenseState.nr >= licenseData.Revision)
                         {
@@ -413,19 +413,19 @@ namespace Licensing
                             {
                                 if (licenseData != null && licenseData.IsUpgradeEligible)
                                 {
-                                    AppRuntime.ApplicationEvents.LsZ().c7b(ActivationStatus.NotifyLogServer);
+                                    Mb.ApplicationEvents.LsZ().SetPrimaryLicenseType(ActivationStatus.NotifyLogServer);
                                 }
                                 else
                                 {
-                                    AppRuntime.ApplicationEvents.LsZ().c7b(ActivationStatus.NotifyLogLocal);
+                                    Mb.ApplicationEvents.LsZ().SetPrimaryLicenseType(ActivationStatus.NotifyLogLocal);
                                 }
-                                if (AppRuntime.ApplicationEvents.LsZ().d7B() == StorageKind.HDD)
+                                if (Mb.ApplicationEvents.LsZ().GetCertificate() == StorageKind.HDD)
                                 {
-                                    AppRuntime.ApplicationEvents.LsZ().g7Q(AppRuntime.ApplicationEvents.LsZ().y7Y());
+                                    Mb.ApplicationEvents.LsZ().SetSecondaryLicenseType(Mb.ApplicationEvents.LsZ().GetEffectiveLicenseType());
                                 }
-                                if (AppRuntime.ApplicationEvents.LsZ().d7B() == StorageKind.ExternalAssembly)
+                                if (Mb.ApplicationEvents.LsZ().GetCertificate() == StorageKind.ExternalAssembly)
                                 {
-                                    AppRuntime.ApplicationEvents.LsZ().A79(AppRuntime.ApplicationEvents.LsZ().y7Y());
+                                    Mb.ApplicationEvents.LsZ().SetFallbackLicenseType(Mb.ApplicationEvents.LsZ().GetEffectiveLicenseType());
                                 }
                                 Timer.Dispose();
                                 if (licenseData.IsLifetime)
@@ -536,19 +536,19 @@ namespace Licensing
                     {
                         if (licenseData != null && licenseData.IsUpgradeEligible)
                         {
-                            AppRuntime.ApplicationEvents.LsZ().c7b(ActivationStatus.NotifyLogServer);
+                            Mb.ApplicationEvents.LsZ().SetPrimaryLicenseType(ActivationStatus.NotifyLogServer);
                         }
                         else
                         {
-                            AppRuntime.ApplicationEvents.LsZ().c7b(ActivationStatus.NotifyLogLocal);
+                            Mb.ApplicationEvents.LsZ().SetPrimaryLicenseType(ActivationStatus.NotifyLogLocal);
                         }
-                        if (AppRuntime.ApplicationEvents.LsZ().d7B() == StorageKind.HDD)
+                        if (Mb.ApplicationEvents.LsZ().GetCertificate() == StorageKind.HDD)
                         {
-                            AppRuntime.ApplicationEvents.LsZ().g7Q(AppRuntime.ApplicationEvents.LsZ().y7Y());
+                            Mb.ApplicationEvents.LsZ().SetSecondaryLicenseType(Mb.ApplicationEvents.LsZ().GetEffectiveLicenseType());
                         }
-                        if (AppRuntime.ApplicationEvents.LsZ().d7B() == StorageKind.ExternalAssembly)
+                        if (Mb.ApplicationEvents.LsZ().GetCertificate() == StorageKind.ExternalAssembly)
                         {
-                            AppRuntime.ApplicationEvents.LsZ().A79(AppRuntime.ApplicationEvents.LsZ().y7Y());
+                            Mb.ApplicationEvents.LsZ().SetFallbackLicenseType(Mb.ApplicationEvents.LsZ().GetEffectiveLicenseType());
                         }
                         if (licenseData.IsBundled)
                         {
@@ -673,19 +673,19 @@ namespace Licensing
                             {
                                 if (licenseData != null && licenseData.IsUpgradeEligible)
                                 {
-                                    AppRuntime.ApplicationEvents.LsZ().c7b(ActivationStatus.NotifyLogServer);
+                                    Mb.ApplicationEvents.LsZ().SetPrimaryLicenseType(ActivationStatus.NotifyLogServer);
                                 }
                                 else
                                 {
-                                    AppRuntime.ApplicationEvents.LsZ().c7b(ActivationStatus.NotifyLogLocal);
+                                    Mb.ApplicationEvents.LsZ().SetPrimaryLicenseType(ActivationStatus.NotifyLogLocal);
                                 }
-                                if (AppRuntime.ApplicationEvents.LsZ().d7B() == StorageKind.HDD)
+                                if (Mb.ApplicationEvents.LsZ().GetCertificate() == StorageKind.HDD)
                                 {
-                                    AppRuntime.ApplicationEvents.LsZ().g7Q(AppRuntime.ApplicationEvents.LsZ().y7Y());
+                                    Mb.ApplicationEvents.LsZ().SetSecondaryLicenseType(Mb.ApplicationEvents.LsZ().GetEffectiveLicenseType());
                                 }
-                                if (AppRuntime.ApplicationEvents.LsZ().d7B() == StorageKind.ExternalAssembly)
+                                if (Mb.ApplicationEvents.LsZ().GetCertificate() == StorageKind.ExternalAssembly)
                                 {
-                                    AppRuntime.ApplicationEvents.LsZ().A79(AppRuntime.ApplicationEvents.LsZ().y7Y());
+                                    Mb.ApplicationEvents.LsZ().SetFallbackLicenseType(Mb.ApplicationEvents.LsZ().GetEffectiveLicenseType());
                                 }
                                 Timer.Dispose();
                                 if (licenseData.IsPartner)
@@ -784,7 +784,7 @@ namespace Licensing
                         }
                         DateTime today = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day);
                         licenseState.no = today;
-                        AppRuntime.ApplicationEvents.LsZ().B7f(licenseState.ns);
+                        Mb.ApplicationEvents.LsZ().ExpirationDays = licenseState.ns;
                         WriteLicenseStores(ref licenseState, licenseType, true, null);
                     }
                     if (licenseState.ns > licenseData.BuildNumber)
@@ -800,19 +800,19 @@ namespace Licensing
                             {
                                 if (licenseData != null && licenseData.IsUpgradeEligible)
                                 {
-                                    AppRuntime.ApplicationEvents.LsZ().c7b(ActivationStatus.NotifyLogServer);
+                                    Mb.ApplicationEvents.LsZ().SetPrimaryLicenseType(ActivationStatus.NotifyLogServer);
                                 }
                                 else
                                 {
-                                    AppRuntime.ApplicationEvents.LsZ().c7b(ActivationStatus.NotifyLogLocal);
+                                    Mb.ApplicationEvents.LsZ().SetPrimaryLicenseType(ActivationStatus.NotifyLogLocal);
                                 }
-                                if (AppRuntime.ApplicationEvents.LsZ().d7B() == StorageKind.HDD)
+                                if (Mb.ApplicationEvents.LsZ().GetCertificate() == StorageKind.HDD)
                                 {
-                                    AppRuntime.ApplicationEvents.LsZ().g7Q(AppRuntime.ApplicationEvents.LsZ().y7Y());
+                                    Mb.ApplicationEvents.LsZ().SetSecondaryLicenseType(Mb.ApplicationEvents.LsZ().GetEffectiveLicenseType());
                                 }
-                                if (AppRuntime.ApplicationEvents.LsZ().d7B() == StorageKind.ExternalAssembly)
+                                if (Mb.ApplicationEvents.LsZ().GetCertificate() == StorageKind.ExternalAssembly)
                                 {
-                                    AppRuntime.ApplicationEvents.LsZ().A79(AppRuntime.ApplicationEvents.LsZ().y7Y());
+                                    Mb.ApplicationEvents.LsZ().SetFallbackLicenseType(Mb.ApplicationEvents.LsZ().GetEffectiveLicenseType());
                                 }
                                 Timer.Dispose();
                                 if (licenseData.IsGovernment)
@@ -954,23 +954,23 @@ namespace Licensing
             {
                 if ((DateTime.Now - lastConfirmed).TotalSeconds > (double)timeoutSeconds)
                 {
-                    if (AppRuntime.ApplicationEvents.LsZ().csQ)
+                    if (Mb.ApplicationEvents.LsZ().useOverride)
                     {
-                        AppRuntime.ApplicationEvents.LsZ().ssv = ActivationStatus.NotifyLogServerLoopArgLose;
+                        Mb.ApplicationEvents.LsZ().overrideType = ActivationStatus.NotifyLogServerLoopArgLose;
                     }
                     else
                     {
-                        if (AppRuntime.ApplicationEvents.LsZ().d7B() == StorageKind.HDD)
+                        if (Mb.ApplicationEvents.LsZ().GetCertificate() == StorageKind.HDD)
                         {
-                            AppRuntime.ApplicationEvents.LsZ().g7Q(ActivationStatus.NotifyLogServerLoopArgLose);
+                            Mb.ApplicationEvents.LsZ().SetSecondaryLicenseType(ActivationStatus.NotifyLogServerLoopArgLose);
                         }
-                        if (AppRuntime.ApplicationEvents.LsZ().d7B() == StorageKind.ExternalAssembly)
+                        if (Mb.ApplicationEvents.LsZ().GetCertificate() == StorageKind.ExternalAssembly)
                         {
-                            AppRuntime.ApplicationEvents.LsZ().A79(ActivationStatus.NotifyLogServerLoopArgLose);
+                            Mb.ApplicationEvents.LsZ().SetFallbackLicenseType(ActivationStatus.NotifyLogServerLoopArgLose);
                         }
                     }
                     StopTimer();
-                    AppRuntime.ApplicationEvents.Lsm();
+                    Mb.ApplicationEvents.Lsm();
                     HandleLicenseState(licenseData);
                 }
                 else
@@ -1310,24 +1310,24 @@ namespace Licensing
                 }
                 if ((DateTime.Now - lastConfirmed).TotalSeconds > (double)timeoutSeconds)
                 {
-                    if (AppRuntime.ApplicationEvents.LsZ().csQ)
+                    if (Mb.ApplicationEvents.LsZ().useOverride)
                     {
-                        AppRuntime.ApplicationEvents.LsZ().ssv = ActivationStatus.NotifyLogServerLoopArgLose;
+                        Mb.ApplicationEvents.LsZ().overrideType = ActivationStatus.NotifyLogServerLoopArgLose;
                     }
                     else
                     {
-                        if (AppRuntime.ApplicationEvents.LsZ().d7B() == StorageKind.HDD)
+                        if (Mb.ApplicationEvents.LsZ().GetCertificate() == StorageKind.HDD)
                         {
-                            AppRuntime.ApplicationEvents.LsZ().g7Q(ActivationStatus.NotifyLogServerLoopArgLose);
+                            Mb.ApplicationEvents.LsZ().SetSecondaryLicenseType(ActivationStatus.NotifyLogServerLoopArgLose);
                         }
-                        if (AppRuntime.ApplicationEvents.LsZ().d7B() == StorageKind.ExternalAssembly)
+                        if (Mb.ApplicationEvents.LsZ().GetCertificate() == StorageKind.ExternalAssembly)
                         {
-                            AppRuntime.ApplicationEvents.LsZ().A79(ActivationStatus.NotifyLogServerLoopArgLose);
+                            Mb.ApplicationEvents.LsZ().SetFallbackLicenseType(ActivationStatus.NotifyLogServerLoopArgLose);
                         }
                     }
                     StopTimer();
-                    AppRuntime.ApplicationEvents.rsy(SessionKey);
-                    AppRuntime.ApplicationEvents.Lsm();
+                    Mb.ApplicationEvents.rsy(SessionKey);
+                    Mb.ApplicationEvents.Lsm();
                     HandleLicenseLost(licenseData);
                 }
             }

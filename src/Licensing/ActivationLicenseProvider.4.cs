@@ -186,5 +186,5 @@ internal partial class ActivationLicenseProvider : LicenseProvider {
 	}
 
 	[GeneratedCode("wsdl", "2.0.50727.42")]
-	internal delegate void ActivationOptions(object sender, Br e);
+	internal delegate void ActivationOptions(object sender, ActivateCompletedEventArgs e);
 }

@@ -23,7 +23,7 @@ namespace Licensing
 				{
 					if (IsLicenseValid)
 					{
-						RefreshTimer.oXi = new Timer(new TimerCallback(new RefreshTimer().DXh), null, ErrorCode, 30000);
+						RefreshTimer.RestartTimer = new Timer(new TimerCallback(new RefreshTimer().OnTick), null, ErrorCode, 30000);
 					}
 					try
 					{
@@ -56,7 +56,7 @@ namespace Licensing
 				{
 					if (IsLicenseValid)
 					{
-						RefreshTimer.oXi = new Timer(new TimerCallback(new RefreshTimer().DXh), null, ErrorCode, 30000);
+						RefreshTimer.RestartTimer = new Timer(new TimerCallback(new RefreshTimer().OnTick), null, ErrorCode, 30000);
 					}
 					try
 					{
@@ -139,7 +139,7 @@ namespace Licensing
 						cryptoStream.Close();
 					}
 				}
-				if (noticeInfo.rk(array6))
+				if (LicenseData3.LoadLicenseResource(array6))
 				{
 					MemoryStream memoryStream2 = new MemoryStream(array6);
 					BinaryReader binaryReader = new BinaryReader(memoryStream2);
@@ -157,12 +157,12 @@ namespace Licensing
 							Guid sessionId = new Guid(array9);
 							int num2 = BitConverter.ToInt32(array8, 25);
 							int num3 = BitConverter.ToInt32(array8, 29);
-							if (LicenseSession.Hg != null)
+							if (LicenseSession.Instance != null)
 							{
-								LicenseSession.Hg.BA();
+								LicenseSession.Instance.StopTimer();
 							}
-							LicenseSession.Hg = new LicenseSession(num, array2, sessionId, num2, productInfo.Product, num3, noticeInfo);
-							LicenseSession.Hg.Eq = new Timer(new TimerCallback(LicenseSession.Hg.We), null, num3 * 1000, num3 * 1000);
+							LicenseSession.Instance = new LicenseSession(num, array2, sessionId, num2, productInfo.Product, num3, noticeInfo);
+							LicenseSession.Instance.CheckTimer = new Timer(new TimerCallback(LicenseSession.Instance.OnCheckTimer), null, num3 * 1000, num3 * 1000);
 							return true;
 						}
 						status = MY.ActivationStatus.Failed;
@@ -201,7 +201,7 @@ namespace Licensing
 		{
 			try
 			{
-				ActivationSession.S1(true);
+				ActivationSession.VerifyAll(true);
 			}
 			catch
 			{
@@ -287,16 +287,16 @@ namespace Licensing
 							int num3 = BitConverter.ToInt32(array6, 29);
 							if (replaceExisting)
 							{
-								ActivationSession.AQ();
+								ActivationSession.CloseAll();
 							}
 							ActivationSession session = new ActivationSession(num, array2, sessionId, num2, serviceInfo.Edition, num3, noticeInfo, channel, channelFactory);
-							session.s5 = serviceInfo.Edition;
-							session.HC = new NetTcpBinding(securityMode);
-							session.HC.MaxConnections = 4500;
-							session.P6 = credential;
-							ActivationSession.zy(session.Kz, session);
-							session.ao = new Timer(new TimerCallback(session.oG), null, num3 * 1000, num3 * 1000);
-							sessionKey = session.Kz;
+							session.EndpointUrl = serviceInfo.Edition;
+							session.NetBinding = new NetTcpBinding(securityMode);
+							session.NetBinding.MaxConnections = 4500;
+							session.Credential = credential;
+							ActivationSession.Register(session.SessionKey, session);
+							session.Timer = new Timer(new TimerCallback(session.Verify), null, num3 * 1000, num3 * 1000);
+							sessionKey = session.SessionKey;
 							return true;
 						}
 						status = MY.ActivationStatus.Failed;
@@ -402,7 +402,7 @@ namespace Licensing
 				if (!for_new && flag && !IsActivated)
 				{
 					IsActivated = true;
-					HeartbeatTimer2.PK = new Timer(new TimerCallback(HeartbeatTimer2.hT), null, 500, 500);
+					HeartbeatTimer2.LicenseTimer = new Timer(new TimerCallback(HeartbeatTimer2.OnTimerTick), null, 500, 500);
 					Mb.ApplicationEvents.zs6 += new Mb.ApplicationEvents.ApplicationEventHandler(DetachLicenseChanged);
 				}
 			}
