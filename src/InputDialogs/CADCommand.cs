@@ -164,6 +164,8 @@ namespace InputDialogs
                     form.StartPosition = FormStartPosition.CenterScreen;
 
                     form.Text = ResourceDecryptor.DecryptString(148);
+                    // The text-edit dialog sets the same flag, so it is cleared before this one.
+                    Comm.wzkWenZi_State = false;
                     form.ShowDialog();
 
                     // The placed text is read from Comm.wzkWenZi_InPutText, not from the form, and
