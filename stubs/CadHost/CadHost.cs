@@ -250,6 +250,8 @@ static class CadHost
             form.Close();
             return;
         }
+        // Types only once the dialog has the focus, as a user would.
+        if (!form.ContainsFocus) return;
         Control focused = form;
         while (focused is ContainerControl c && c.ActiveControl != null) focused = c.ActiveControl;
         if (endOfInput)
