@@ -7,14 +7,14 @@ using System;
 namespace InputDialogs
 {
     /// <summary>
-    /// Hook procedure of MouseHook00000 and KeyboardHook.
+    /// Hook procedure of MouseHook00000.
     /// </summary>
     public delegate int HookProc(int nCode, int wParam, IntPtr lParam);
 
     public partial class MouseWin32Api
     {
         /// <summary>
-        /// Hook procedure of MouseHook.
+        /// Hook procedure of MouseHook and KeyboardHook.
         /// </summary>
         public delegate int DelMouseHookProc(int nCode, int wParam, IntPtr lParam);
     }

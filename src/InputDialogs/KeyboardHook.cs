@@ -2,7 +2,8 @@
  * Watches the keyboard anywhere on the desktop with a Windows low-level keyboard hook and raises
  * each key press as a Windows Forms KeyEventArgs. SetKeyboardHook installs the hook, KeyboardHookProc
  * turns key-down messages into OnKeyDownEvent and passes every message on, and UnKeyboardHook
- * removes it. The modifier keys held are followed from the hooked messages themselves.
+ * removes it, through the user32 imports of MouseWin32Api. The modifier keys held are followed
+ * from the hooked messages themselves.
  */
 using System;
 using System.ComponentModel;
@@ -38,32 +39,23 @@ namespace InputDialogs
         /// Kept in a field so the delegate handed to Windows stays reachable while the hook is
         /// installed.
         /// </summary>
-        public HookProc KeyboardHookDelegate;
+        public MouseWin32Api.DelMouseHookProc KeyboardHookDelegate;
 
         /// <summary>
         /// The modifier keys held down, from the Shift, Control and Alt messages seen so far.
         /// </summary>
         private Keys modifiers = Keys.None;
 
-        [DllImport("user32.dll", EntryPoint = "SetWindowsHookEx", CharSet = CharSet.Auto, CallingConvention = CallingConvention.StdCall)]
-        public static extern int SetWindowsHookEx(int idHook, HookProc lpfn, IntPtr hInstance, int threadId);
-
-        [DllImport("user32.dll", EntryPoint = "UnhookWindowsHookEx", CharSet = CharSet.Auto, CallingConvention = CallingConvention.StdCall)]
-        public static extern bool UnhookWindowsHookEx(int idHook);
-
-        [DllImport("user32.dll", EntryPoint = "CallNextHookEx", CharSet = CharSet.Auto, CallingConvention = CallingConvention.StdCall)]
-        public static extern int CallNextHookEx(int idHook, int nCode, int wParam, IntPtr lParam);
-
         public void SetKeyboardHook()
         {
-            KeyboardHookDelegate = new HookProc(KeyboardHookProc);
+            KeyboardHookDelegate = new MouseWin32Api.DelMouseHookProc(KeyboardHookProc);
             IntPtr hInstance = MouseWin32Api.GetModuleHandle(Process.GetCurrentProcess().MainModule.ModuleName);
-            hKeyboardHook = SetWindowsHookEx(WH_KEYBOARD_LL, KeyboardHookDelegate, hInstance, 0);
+            hKeyboardHook = MouseWin32Api.SetWindowsHookEx(WH_KEYBOARD_LL, KeyboardHookDelegate, hInstance, 0);
         }
 
         public void UnKeyboardHook()
         {
-            UnhookWindowsHookEx(hKeyboardHook);
+            MouseWin32Api.UnhookWindowsHookEx(hKeyboardHook);
         }
 
         public int KeyboardHookProc(int nCode, int wParam, IntPtr lParam)
@@ -79,7 +71,7 @@ namespace InputDialogs
                 if (down && OnKeyDownEvent != null)
                     OnKeyDownEvent(this, new KeyEventArgs(key | modifiers));
             }
-            return CallNextHookEx(hKeyboardHook, nCode, wParam, lParam);
+            return MouseWin32Api.CallNextHookEx(hKeyboardHook, nCode, wParam, lParam);
         }
 
         private static Keys ModifierOf(Keys key)
