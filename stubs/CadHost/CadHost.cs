@@ -157,6 +157,7 @@ static class CadHost
         bool ok = Guard(() => vetoed = dm.RaiseDocumentLockModeChanged(global));
         if (ok && vetoed) return;
         if (ok && commands.TryGetValue(name, out MethodInfo method)) ok = Guard(() => method.Invoke(null, null));
+        else if (ok && global == "WBLOCK") ok = Guard(doc.Database.RaiseWblockNotice);
         if (!ok) Guard(() => doc.RaiseCommandFailed(global));
         else if (doc.Editor.PromptCancelled) Guard(() => doc.RaiseCommandCancelled(global));
         else Guard(() => doc.RaiseCommandEnded(global));
@@ -273,7 +274,8 @@ static class CadHost
     {
         int vk = (int)(key & Keys.KeyCode);
         Post(control, 0x100, vk);
-        if (key == Keys.Space) Post(control, 0x102, ' ');
+        // As Windows' TranslateMessage does, these keys also post their character (equal to the key code).
+        if (key == Keys.Space || key == Keys.Back || key == Keys.Enter) Post(control, 0x102, vk);
         Post(control, 0x101, vk);
     }
 

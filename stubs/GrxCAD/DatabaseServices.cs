@@ -1,6 +1,6 @@
 // Stand-in for the CAD host's GrxCAD.DatabaseServices API: an in-memory drawing database with
 // symbol tables, model space entities, nested transactions (uncommitted additions are rolled back)
-// and the object open/modify events.
+// and the object open/modify and wblock events.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -69,9 +69,7 @@ namespace GrxCAD.DatabaseServices
 
         public event ObjectEventHandler ObjectOpenedForModify;
         public event ObjectEventHandler ObjectModified;
-#pragma warning disable CS0067 // subscribed by the add-in; nothing here writes blocks out
         public event WblockNoticeEventHandler WblockNotice;
-#pragma warning restore CS0067
 
         SymbolTable Table(ObjectId id) => (SymbolTable)objects[id.Value];
 
@@ -101,6 +99,9 @@ namespace GrxCAD.DatabaseServices
         }
 
         internal void Modified(DBObject obj) => ObjectModified?.Invoke(this, new ObjectEventArgs(obj));
+
+        /// <summary>Raised by the host's WBLOCK command as the drawing is written out as a block.</summary>
+        public void RaiseWblockNotice() => WblockNotice?.Invoke(this, new WblockNoticeEventArgs());
     }
 
     public class TransactionManager

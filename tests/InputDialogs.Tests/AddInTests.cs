@@ -116,6 +116,7 @@ namespace InputDialogs.Tests
                 }
             });
             Assert.Contains("[260]", modified);
+            Assert.Contains("[264]", Output(db.RaiseWblockNotice));
         }
     }
 }

@@ -33,6 +33,8 @@ namespace InputDialogs.Tests
                 WorkingDirectory = workDir,
             };
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            // Notepad, which the dialogs start on F1, is the stand-in in stubs/notepad.
+            info.EnvironmentVariables["PATH"] = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/notepad")) + ":" + Environment.GetEnvironmentVariable("PATH");
             using (Process host = Process.Start(info))
             {
                 using (var input = new StreamWriter(host.StandardInput.BaseStream, new UTF8Encoding(false)))
@@ -55,20 +57,23 @@ namespace InputDialogs.Tests
         }
 
         [Fact]
-        public void WenZiPlacesTextThatTheTextEditCommandEditsAndEscPlacesNothing()
+        public void WenZiPlacesTextThatTheTextEditCommandEditsAndEscPlacesNothingAndF1ShowsItsHelp()
         {
-            string output = Run("WenZi_Tc", "文字{Enter}", "1,2", "select 10", "[200]", "{Back}{Back}edited{Enter}", "WenZi_Tc", "{Escape}", "list", "quit");
+            string output = Run("WenZi_Tc", "文字{Enter}", "1,2", "select 10", "[200]", "{Back}{Back}edited{Enter}", "WenZi_Tc", "{F1}", "{Escape}", "list", "quit");
+            Assert.Contains("操作文字_描诏符.txt ===\n中医符号描述: //\n分时描述: //\n", output);
             string[] texts = output.Split('\n').Where(line => line.Contains(" DBText ")).ToArray();
             Assert.Equal(new[] { "10 DBText layer=[156] text=\"edited\" position=(1,2,0) style=Standard height=300 widthFactor=0.7" }, texts.Select(line => line.Trim()));
         }
 
         [Fact]
         // The measured value 50 is formatted with the hidden format "[208]", so it reads "[2508]".
-        public void DimensionEditSetsANewValueAndTheMeasuredValueClearsIt()
+        public void DimensionEditSetsANewValueAndTheMeasuredValueOrAnEmptyFieldClearsItAndF1ShowsItsHelp()
         {
-            string output = Run("dim 0,0 30,40", "select 9", "[204]", "{Back}{Back}77{Enter}", "list", "select 9", "[204]", "{Back}{Back}[2508]{Enter}", "list", "quit");
+            string output = Run("dim 0,0 30,40", "select 9", "[204]", "{Back}{Back}77{Enter}", "list", "select 9", "[204]", "{Back}{Back}[2508]{Enter}", "list",
+                "select 9", "[204]", "{Back}{Back}12{Enter}", "select 9", "[204]", "{F1}", "{Back}{Back}{Enter}", "list", "quit");
             MatchCollection dims = Regex.Matches(output, "measurement=50 dimensionText=\"(.*)\"");
-            Assert.Equal(new[] { "77", "" }, dims.Cast<Match>().Select(m => m.Groups[1].Value));
+            Assert.Equal(new[] { "77", "", "" }, dims.Cast<Match>().Select(m => m.Groups[1].Value));
+            Assert.Contains("操作文字_描诏符.txt ===\n十二脉经筋: //\n十二脉别: //\n标杆: //\n奇经八脉: //\n三阴三阳十二正经: //\n", output);
         }
 
         [Fact]
@@ -105,12 +110,12 @@ namespace InputDialogs.Tests
         [Fact]
         public void SettingsSavedWithOkAreUsedAtOnceAndAfterARestart()
         {
-            string output = Run("SheZhi_Tc", "{Tab}", "{Tab}", "{Tab}", "{Tab}", "{Space}{Tab}", "line{Tab}", "{Tab}", "TEXT{Tab}", "{Enter}", "LINE", "TEXT", "quit");
+            string output = Run("SheZhi_Tc", "{Tab}", "{Tab}", "{Tab}", "{Tab}", "{Space}{Tab}", "line{Enter}copy{Tab}", "{Tab}", "TEXT{Tab}", "{Enter}", "LINE", "TEXT", "quit");
             Assert.Contains("[240]LINE[244]", output);
             Assert.Contains("[240]TEXT[244]", output);
             string ini = File.ReadAllText(Path.Combine(workDir, Comm.ConfigFile));
             Assert.Contains("ShuRuFa_CommandShow=1", ini);
-            Assert.Contains("ShuRuFa_DefaultCommand2EN=LINE", ini);
+            Assert.Contains("ShuRuFa_DefaultCommand2EN=LINE,COPY", ini);
             Assert.Contains("ShuRuFa_DefaultCommand2CN=\n", ini.Replace("\r", ""));
             Assert.Contains("ShuRuFa_AdditionalCommand2CN=TEXT", ini);
             Assert.Contains("[240]COPY[244]", Run("COPY", "quit"));
