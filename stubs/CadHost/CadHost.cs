@@ -86,7 +86,7 @@ static class CadHost
     static void HostLine(string word, string rest)
     {
         Document doc = CadApp.DocumentManager.MdiActiveDocument;
-        Database db = doc.Database;
+        Database db = doc?.Database;
         switch (word.ToLowerInvariant())
         {
             case "select":
@@ -136,6 +136,23 @@ static class CadHost
                 DeliverKey(0x101, Vk(keys.Last()));
                 foreach (int m in mods.Reverse()) DeliverKey(0x101, m);
                 break;
+            case "lock":
+                using (Transaction tr = db.TransactionManager.StartTransaction())
+                {
+                    var layers = (LayerTable)tr.GetObject(db.LayerTableId, OpenMode.ForRead);
+                    ((LayerTableRecord)tr.GetObject(layers[rest], OpenMode.ForWrite)).IsLocked = true;
+                    tr.Commit();
+                }
+                Console.WriteLine("locked layer " + rest);
+                break;
+            case "close":
+                CadApp.DocumentManager.CloseAll();
+                Console.WriteLine("no drawing open");
+                break;
+            case "gc":
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                break;
             case "hooks":
                 Console.WriteLine(Hooks());
                 break;
@@ -155,7 +172,11 @@ static class CadHost
         bool vetoed = false;
         doc.Editor.PromptCancelled = false;
         bool ok = Guard(() => vetoed = dm.RaiseDocumentLockModeChanged(global));
-        if (ok && vetoed) return;
+        if (ok && vetoed)
+        {
+            Console.WriteLine("; " + global + " vetoed");
+            return;
+        }
         if (ok && commands.TryGetValue(name, out MethodInfo method)) ok = Guard(() => method.Invoke(null, null));
         else if (ok && global == "WBLOCK") ok = Guard(doc.Database.RaiseWblockNotice);
         if (!ok) Guard(() => doc.RaiseCommandFailed(global));

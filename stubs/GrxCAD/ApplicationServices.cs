@@ -1,6 +1,7 @@
 // Stand-in for the CAD host's GrxCAD.ApplicationServices API: the application with one document
-// manager holding one active drawing, and the application, document and command events. The
-// public Raise... methods are the hooks the host program (CadHost) uses to fire those events.
+// manager holding one active drawing until it is closed, and the application, document and command
+// events. The public Raise... methods are the hooks the host program (CadHost) uses to fire those
+// events.
 using System;
 using GrxCAD.DatabaseServices;
 using GrxCAD.EditorInput;
@@ -59,9 +60,11 @@ namespace GrxCAD.ApplicationServices
     public class DocumentCollection
     {
         internal DocumentCollection() { }
-        public Document MdiActiveDocument { get; } = new Document();
+        public Document MdiActiveDocument { get; private set; } = new Document();
         public event DocumentLockModeChangedEventHandler DocumentLockModeChanged;
         public event DocumentCollectionEventHandler DocumentActivated;
+
+        public void CloseAll() => MdiActiveDocument = null;
 
         public void RaiseDocumentActivated() =>
             DocumentActivated?.Invoke(this, new DocumentCollectionEventArgs(MdiActiveDocument));

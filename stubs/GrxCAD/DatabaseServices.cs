@@ -1,6 +1,7 @@
 // Stand-in for the CAD host's GrxCAD.DatabaseServices API: an in-memory drawing database with
 // symbol tables, model space entities, nested transactions (uncommitted additions are rolled back)
-// and the object open/modify and wblock events.
+// and the object open/modify and wblock events. An entity on a locked layer can't be opened for
+// write.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,7 +21,8 @@ namespace GrxCAD.DatabaseServices
     public struct ObjectId : IEquatable<ObjectId>
     {
         internal readonly long Value;
-        internal ObjectId(long value) { Value = value; }
+        internal readonly Database Database;
+        internal ObjectId(long value, Database database) { Value = value; Database = database; }
         public static readonly ObjectId Null = default(ObjectId);
         public bool IsNull => Value == 0;
         public bool Equals(ObjectId other) => Value == other.Value;
@@ -76,7 +78,7 @@ namespace GrxCAD.DatabaseServices
         internal ObjectId Register(DBObject obj, DBObject owner)
         {
             if (!obj.ObjectId.IsNull) throw new Runtime.Exception("eAlreadyInDb");
-            obj.ObjectId = new ObjectId(++next);
+            obj.ObjectId = new ObjectId(++next, this);
             obj.Database = this;
             obj.Owner = owner;
             objects.Add(next, obj);
@@ -129,6 +131,7 @@ namespace GrxCAD.DatabaseServices
         public DBObject GetObject(ObjectId id, OpenMode mode)
         {
             DBObject obj = db.Get(id);
+            if (mode == OpenMode.ForWrite && obj is Entity ent && ent.LayerLocked) throw new Runtime.Exception("eOnLockedLayer");
             if (mode == OpenMode.ForWrite) db.OpenForWrite(obj);
             return obj;
         }
@@ -166,7 +169,7 @@ namespace GrxCAD.DatabaseServices
         }
     }
 
-    public abstract class DBObject
+    public abstract class DBObject : IDisposable
     {
         public ObjectId ObjectId { get; internal set; }
         internal Database Database;
@@ -175,11 +178,22 @@ namespace GrxCAD.DatabaseServices
         public void UpgradeOpen() => Database?.OpenForWrite(this);
         public void DowngradeOpen() { }
         internal virtual void Drop(ObjectId id) { }
+        public void Dispose() { }   // held in memory only: nothing to release
     }
 
     public abstract class Entity : DBObject
     {
         public string Layer { get; set; } = "0";
+        public ObjectId LayerId { set => Layer = ((LayerTableRecord)value.Database.Get(value)).Name; }
+
+        internal bool LayerLocked
+        {
+            get
+            {
+                var layers = (LayerTable)Database.Get(Database.LayerTableId);
+                return layers.Has(Layer) && ((LayerTableRecord)Database.Get(layers[Layer])).IsLocked;
+            }
+        }
     }
 
     public class DBText : Entity
@@ -244,7 +258,10 @@ namespace GrxCAD.DatabaseServices
     }
 
     public class LayerTable : SymbolTable { }
-    public class LayerTableRecord : SymbolTableRecord { }
+    public class LayerTableRecord : SymbolTableRecord
+    {
+        public bool IsLocked { get; set; }
+    }
     public class LinetypeTable : SymbolTable { }
     public class LinetypeTableRecord : SymbolTableRecord { }
     public class TextStyleTable : SymbolTable { }

@@ -121,15 +121,31 @@ int GetPrivateProfileInt(const char *section, const char *key, int def, const ch
     return (int)strtol(val, NULL, 10);
 }
 
-/* value NULL deletes the key, key NULL the section; all NULL empties the file (the add-in's
- * DeleteAllSection relies on this; real Windows would only flush its cache). */
+/* Section names, each ended by a NUL, then one more NUL; returns their length without the last. */
+int GetPrivateProfileSectionNames(char *buf, int size, const char *file)
+{
+    char name[1024];
+    int len = 0;
+    Ini ini;
+    if (!buf || size < 2) return 0;
+    ini_load(&ini, file ? file : "");
+    for (int i = 0; i < ini.n; i++)
+        if (is_section(ini.line[i], name, sizeof name) && len + (int)strlen(name) + 2 <= size)
+            len += (int)strlen(strcpy(buf + len, name)) + 1;
+    ini_free(&ini);
+    buf[len] = 0;
+    return len;
+}
+
+/* value NULL deletes the key, key NULL the section; section NULL too only flushes Windows' cache of
+ * the file, which is not kept here. */
 int WritePrivateProfileString(const char *section, const char *key, const char *value, const char *file)
 {
     Ini ini;
     const char *v;
     int skip_from = -1, skip_to = -1, replace = -1, insert_at = -1, append = 0;
     if (!file) return 0;
-    if (!section) { FILE *f = fopen(file, "w"); return f && fclose(f) == 0; }
+    if (!section) return 1;
     ini_load(&ini, file);
     int s = find_section(&ini, section);
     if (!key) {
