@@ -143,6 +143,7 @@ namespace InputDialogs
                 {
                     layId = layTab[layerName];
                 }
+                lr.Dispose();
                 trans.Commit();
             }
             return layId;
@@ -193,7 +194,7 @@ namespace InputDialogs
                 text.WidthFactor = widthFactor;//宽度系数
                 // The layer is set before AppendEntity, so it already exists in the table when the
                 // entity enters the database.
-                text.SetLayer(layerName);
+                text.LayerId = db.AddLayer(layerName);
                 blkRec.AppendEntity(text);
                 trans.AddNewlyCreatedDBObject(text, true);
                 trans.Commit();
@@ -237,6 +238,7 @@ namespace InputDialogs
                 else
                 {
                     styleId = tst[textStyleName];
+                    tstrec.Dispose();
                 }
                 trans.Commit();
             }

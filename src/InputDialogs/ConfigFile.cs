@@ -31,6 +31,9 @@ namespace InputDialogs
         [DllImport("kernel32")]//读取INI文件
         private static extern int GetPrivateProfileString(string section, string key, string defVal, StringBuilder retVal, int size, string filePath);
 
+        [DllImport("kernel32")]//读取INI文件的所有节名
+        private static extern int GetPrivateProfileSectionNames(byte[] buffer, int size, string filePath);
+
         [DllImport("kernel32")]//写入INI文件
         private static extern int WritePrivateProfileString(string section, string key, string val, string filePath);
 
@@ -90,7 +93,14 @@ namespace InputDialogs
         //删除所有节的所有值
         public void DeleteAllSection()
         {
-            WritePrivateProfileString(null, null, null, FileName);
+            // With every argument null the system call only flushes its cache, so each section is
+            // deleted by name.
+            byte[] buffer = new byte[1024 * 32];
+            int length = GetPrivateProfileSectionNames(buffer, buffer.Length, FileName);
+            foreach (string section in Encoding.Default.GetString(buffer, 0, length).Split(new char[] { '\0' }, System.StringSplitOptions.RemoveEmptyEntries))
+            {
+                DeleteSection(section);
+            }
         }
 
         #endregion

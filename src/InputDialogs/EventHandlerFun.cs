@@ -90,14 +90,20 @@ namespace InputDialogs
                         using (var Acctrans = db.TransactionManager.StartTransaction())
                         {
                             // Veto stops the command that caused the lock change, so the built-in
-                            // editor does not also open. The object is opened for write before the
-                            // type test, so a selection that is not DBText is committed without
-                            // change.
-                            Entity acEnt = Acctrans.GetObject(entId, OpenMode.ForWrite) as Entity;
-                            e.Veto();
+                            // editor does not also open. Only DBText is vetoed: any other
+                            // selection, or one that can't be opened for write (on a locked layer),
+                            // is left to the built-in command and committed without change.
+                            Entity acEnt = null;
+                            try
+                            {
+                                acEnt = Acctrans.GetObject(entId, OpenMode.ForWrite) as Entity;
+                            }
+                            catch (GrxCAD.Runtime.Exception ex)
+                            { }
                             EditorHelpers.SetChineseLanguage();
                             if (acEnt is DBText d)
                             {
+                                e.Veto();
                                 // The text travels through Comm.wzkWenZi_InPutText: it is seeded
                                 // with the current string, edited in the modal MultiLineInputForm,
                                 // and written back after ShowDialog returns.
@@ -105,6 +111,7 @@ namespace InputDialogs
                                 MultiLineInputForm f = new MultiLineInputForm();
                                 f.StartPosition = FormStartPosition.CenterScreen;
                                 f.ShowDialog();
+                                f.Dispose();
                                 d.TextString = Comm.wzkWenZi_InPutText;
                                 EditorHelpers.SetEnglishLanguage();
                             }
@@ -132,11 +139,17 @@ namespace InputDialogs
                         ObjectId entId = rst.Value.GetObjectIds()[0];
                         using (var Acctrans = db.TransactionManager.StartTransaction())
                         {
-                            Entity acEnt = Acctrans.GetObject(entId, OpenMode.ForWrite) as Entity;
-                            e.Veto();
+                            Entity acEnt = null;
+                            try
+                            {
+                                acEnt = Acctrans.GetObject(entId, OpenMode.ForWrite) as Entity;
+                            }
+                            catch (GrxCAD.Runtime.Exception ex)
+                            { }
                             EditorHelpers.SetChineseLanguage();
                             if (acEnt is Dimension d)
                             {
+                                e.Veto();
                                 // wzkOldText is the measurement formatted with a ResourceDecryptor
                                 // format; it seeds the form when the dimension has no override
                                 // text.
@@ -151,6 +164,7 @@ namespace InputDialogs
                                     f.SetTextRedColor();
                                     f.StartPosition = FormStartPosition.CenterScreen;
                                     f.ShowDialog();
+                                    f.Dispose();
                                 }
                                 else
                                 {
@@ -158,6 +172,7 @@ namespace InputDialogs
                                     SingleLineInputForm f = new SingleLineInputForm();
                                     f.StartPosition = FormStartPosition.CenterScreen;
                                     f.ShowDialog();
+                                    f.Dispose();
                                 }
                                 // Only a non-empty result that differs from the measured text
                                 // becomes the override. Anything else clears DimensionText, so the
@@ -361,8 +376,8 @@ namespace InputDialogs
                 try
                 {
                     Document doc = Application.DocumentManager.MdiActiveDocument;
-                    Database db = doc.Database;
-                    Editor ed = doc.Editor;
+                    Database db = doc?.Database;
+                    Editor ed = doc?.Editor;
                     EditorHelpers.SetEnglishLanguage();
                 }
                 catch (GrxCAD.Runtime.Exception ex)
@@ -372,14 +387,15 @@ namespace InputDialogs
 
         /// <summary>
         /// Switches to Chinese input when exactly one object is pre-selected and its upper-cased
-        /// runtime type name equals one of two ResourceDecryptor strings. The object is only read,
-        /// and the transaction is committed unchanged.
+        /// runtime type name equals one of two ResourceDecryptor strings; with no drawing open it
+        /// does nothing. The object is only read, and the transaction is committed unchanged.
         /// </summary>
         public static void MouseHook_DbClick_DoSomething(object sender, MouseEventArgs e)
         {
             try
             {
                 Document doc = Application.DocumentManager.MdiActiveDocument;
+                if (doc == null) return;
                 Database db = doc.Database;
                 Editor ed = doc.Editor;
                 PromptSelectionResult rst = ed.SelectImplied();

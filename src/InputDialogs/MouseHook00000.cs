@@ -5,8 +5,8 @@
  * Stop unhooks and resets it, and the constructor and finalizer call these two. MouseHookCallback
  * acts only while this process owns the foreground window. It maps button messages to a button and
  * click count, reads the cursor point from the struct at lParam, and always forwards to
- * CallNextHookEx. The AddMouseHook command creates an instance and subscribes Mh_OnMouseActivity,
- * which writes to the active document's editor.
+ * CallNextHookEx. The AddMouseHook command creates one instance, kept in m_MouseHook, and subscribes
+ * Mh_OnMouseActivity, which writes to the active document's editor while a drawing is open.
  */
 using App.Security;
 using GrxCAD.ApplicationServices;
@@ -240,15 +240,15 @@ namespace InputDialogs
         /// </summary>
         private int MouseHookCallback(int nCode, int wParam, IntPtr lParam)
         {
-            System.Windows.Forms.MessageBox.Show(ResourceDecryptor.DecryptString(164));
+            Debug.WriteLine(ResourceDecryptor.DecryptString(164));
             DocumentCollection documentManager = Application.DocumentManager;
-            Editor editor = documentManager.MdiActiveDocument.Editor;
-            editor.WriteMessage(ResourceDecryptor.DecryptString(168));
+            Editor editor = documentManager.MdiActiveDocument?.Editor;
+            editor?.WriteMessage(ResourceDecryptor.DecryptString(168));
             if (this.ApplicationIsActivated() && nCode >= 0 && this.MouseActivity != null)
             {
                 System.Windows.Forms.MouseButtons buttons = MouseButtons.None;
                 int clicks = 0;
-                System.Windows.Forms.MessageBox.Show(ResourceDecryptor.DecryptString(172));
+                Debug.WriteLine(ResourceDecryptor.DecryptString(172));
                 switch (wParam)
                 {
                     case WM_LBUTTONDOWN:
@@ -287,6 +287,13 @@ namespace InputDialogs
         }
 
         /// <summary>
+        /// The instance AddMouseHook made. Held here, it is not finalized, which would remove the
+        /// shared hook, and a later run subscribes to it instead of to an instance that is never
+        /// hooked.
+        /// </summary>
+        private static MouseHook00000 m_MouseHook;
+
+        /// <summary>
         /// The constructor has already started the hook, so the Start call below has no effect
         /// unless m_hHook is zero again. Subscribing and the editor message happen only while this
         /// process is in the foreground.
@@ -295,7 +302,7 @@ namespace InputDialogs
 
         public static void AddMouseHook()
         {
-            MouseHook00000 mouseHook = new MouseHook00000();
+            MouseHook00000 mouseHook = m_MouseHook ?? (m_MouseHook = new MouseHook00000());
             Document mdiActiveDocument = Application.DocumentManager.MdiActiveDocument;
             Editor editor = mdiActiveDocument.Editor;
             if (mouseHook.ApplicationIsActivated())
@@ -307,16 +314,16 @@ namespace InputDialogs
         }
         /// <summary>
         /// Writes one editor message for every hooked event and a second one only for left-button
-        /// events.
+        /// events; with no drawing open it writes none.
         /// </summary>
         static void Mh_OnMouseActivity(object sender, MouseEventArgs e)
         {
-            System.Windows.Forms.MessageBox.Show(ResourceDecryptor.DecryptString(180));
-            Editor editor = Application.DocumentManager.MdiActiveDocument.Editor;
-            editor.WriteMessage(ResourceDecryptor.DecryptString(184));
+            Debug.WriteLine(ResourceDecryptor.DecryptString(180));
+            Editor editor = Application.DocumentManager.MdiActiveDocument?.Editor;
+            editor?.WriteMessage(ResourceDecryptor.DecryptString(184));
             if (e.Button == System.Windows.Forms.MouseButtons.Left)
             {
-                editor.WriteMessage(ResourceDecryptor.DecryptString(188));
+                editor?.WriteMessage(ResourceDecryptor.DecryptString(188));
             }
         }
 

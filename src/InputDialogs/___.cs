@@ -60,7 +60,7 @@ namespace InputDialogs
                 }
                 else
                 {
-                    FileStream fs1 = new FileStream(ZengGaiKongZhi, System.IO.FileMode.Open, System.IO.FileAccess.Write);
+                    FileStream fs1 = new FileStream(ZengGaiKongZhi, System.IO.FileMode.Truncate, System.IO.FileAccess.Write);
                     StreamWriter sw1 = new StreamWriter(fs1);
 
                     sw1.WriteLine(@"十二脉经筋: //");
@@ -169,6 +169,9 @@ namespace InputDialogs
             }
             if (e.KeyCode == System.Windows.Forms.Keys.F1)
             {
+                // Handled keeps the key from the text box's own binding of this handler, which
+                // KeyPreview would otherwise run a second time.
+                e.Handled = true;
                 string ZengGaiKongZhi = Comm.ProgramPath + @"\" +@"操作文字_描诏符.txt";
                 if (!File.Exists(ZengGaiKongZhi))
                 {
@@ -181,7 +184,7 @@ namespace InputDialogs
                 }
                 else
                 {
-                    FileStream fs1 = new FileStream(ZengGaiKongZhi, System.IO.FileMode.Open, System.IO.FileAccess.Write);
+                    FileStream fs1 = new FileStream(ZengGaiKongZhi, System.IO.FileMode.Truncate, System.IO.FileAccess.Write);
                     StreamWriter sw1 = new StreamWriter(fs1);
                     sw1.WriteLine("中医符号描述: //");
                     sw1.WriteLine("分时描述: //");

@@ -101,6 +101,19 @@ namespace InputDialogs.Tests
         }
 
         [Fact]
+        public void DeleteAllSectionEmptiesTheSettingsFile()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".ini");
+            var config = new ConfigFile(file);
+            config.WriteStrValue("A", "x", "1");
+            config.WriteIntValue("B", "y", 2);
+            config.DeleteAllSection();
+            Assert.Equal("none", config.ReadStrValue("A", "x", "none"));
+            Assert.Equal(0, config.ReadIntValue("B", "y", 0));
+            File.Delete(file);
+        }
+
+        [Fact]
         public void BoundDoubleClickAndObjectEventsWriteTheirMessages()
         {
             Assert.Contains("[136]", Output(CADCommand.BindBeginDoubleClick_DoSomething));

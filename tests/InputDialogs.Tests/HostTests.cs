@@ -17,6 +17,9 @@ namespace InputDialogs.Tests
     {
         private readonly string workDir = Path.Combine(Path.GetTempPath(), "cadhost-" + Guid.NewGuid().ToString("N"));
 
+        // The add-in's "\" paths lead into folders, as on Windows, unless a test turns this off.
+        private bool mapPaths = true;
+
         public HostTests()
         {
             Directory.CreateDirectory(Path.Combine(workDir, Comm.ProgramPath));
@@ -32,7 +35,8 @@ namespace InputDialogs.Tests
                 StandardOutputEncoding = Encoding.UTF8,
                 WorkingDirectory = workDir,
             };
-            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            if (mapPaths) info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            else info.EnvironmentVariables.Remove("MONO_IOMAP");
             // Notepad, which the dialogs start on F1, is the stand-in in stubs/notepad.
             info.EnvironmentVariables["PATH"] = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/notepad")) + ":" + Environment.GetEnvironmentVariable("PATH");
             using (Process host = Process.Start(info))
@@ -57,10 +61,18 @@ namespace InputDialogs.Tests
         }
 
         [Fact]
-        public void WenZiPlacesTextThatTheTextEditCommandEditsAndEscPlacesNothingAndF1ShowsItsHelp()
+        public void WenZiPlacesTextThatTheTextEditCommandEditsAndEscPlacesNothingAndF1ShowsItsHelpAndOtherSelectionsAreLeftToTheHost()
         {
-            string output = Run("WenZi_Tc", "文字{Enter}", "1,2", "select 10", "[200]", "{Back}{Back}edited{Enter}", "WenZi_Tc", "{F1}", "{Escape}", "list", "quit");
-            Assert.Contains("操作文字_描诏符.txt ===\n中医符号描述: //\n分时描述: //\n", output);
+            // Mono's File.Exists does not map "\" as MONO_IOMAP does for FileStream; unmapped, the
+            // help file that the dimension dialog wrote is found again, as on Windows.
+            mapPaths = false;
+            string output = Run("WenZi_Tc", "文字{Enter}", "1,2", "select 10", "[200]", "{Back}{Back}edited{Enter}", "dim 0,0 3,4", "select 11", "[204]", "{F1}", "{Escape}",
+                "WenZi_Tc", "{F1}", "{Escape}", "select 11", "[200]", "select 10", "[204]", "lock [156]", "select 10", "[200]", "list", "quit");
+            string help = output.Substring(output.LastIndexOf("操作文字_描诏符.txt ==="));
+            Assert.StartsWith("操作文字_描诏符.txt ===\n中医符号描述: //\n分时描述: //\n", help);
+            Assert.DoesNotContain("三阴三阳十二正经", help);
+            Assert.Equal(2, Regex.Matches(output, "vetoed").Count);
+            Assert.DoesNotContain("error", output);
             string[] texts = output.Split('\n').Where(line => line.Contains(" DBText ")).ToArray();
             Assert.Equal(new[] { "10 DBText layer=[156] text=\"edited\" position=(1,2,0) style=Standard height=300 widthFactor=0.7" }, texts.Select(line => line.Trim()));
         }
@@ -77,13 +89,14 @@ namespace InputDialogs.Tests
         }
 
         [Fact]
-        public void AddMouseHookRunsItsCallbackOnAClick()
+        public void AddMouseHookRunsEachRunsCallbackOnAClickWithoutMessageBoxesAndHooksPassWithNoDrawingOpen()
         {
-            string output = Run("AddMouseHook", "click 5,5", "quit");
+            string output = Run("AddMouseHook", "click 5,5", "AddMouseHook", "gc", "click 5,5", "close", "click 5,5", "click 5,5", "key Escape", "quit");
             Assert.Contains("[176]", output);
-            Assert.Contains("[MessageBox] [164]", output);
-            Assert.Contains("[MessageBox] [180]", output);
-            Assert.Contains("[188]", output);
+            Assert.DoesNotContain("[MessageBox]", output);
+            // Each handler writes it for the button's down and up: one handler, then two.
+            Assert.Equal(6, Regex.Matches(output, @"\[188\]").Count);
+            Assert.DoesNotContain("error", output);
         }
 
         [Fact]
