@@ -96,6 +96,7 @@ namespace GrxCAD.DatabaseServices
 
         internal void OpenForWrite(DBObject obj)
         {
+            if (obj is Entity ent && ent.LayerLocked) throw new Runtime.Exception("eOnLockedLayer");
             if (Open.Count > 0) Open[Open.Count - 1].Written.Add(obj);
             ObjectOpenedForModify?.Invoke(this, new ObjectEventArgs(obj));
         }
@@ -131,7 +132,6 @@ namespace GrxCAD.DatabaseServices
         public DBObject GetObject(ObjectId id, OpenMode mode)
         {
             DBObject obj = db.Get(id);
-            if (mode == OpenMode.ForWrite && obj is Entity ent && ent.LayerLocked) throw new Runtime.Exception("eOnLockedLayer");
             if (mode == OpenMode.ForWrite) db.OpenForWrite(obj);
             return obj;
         }
