@@ -7,7 +7,7 @@ using System;
 namespace InputDialogs
 {
     /// <summary>
-    /// Hook procedure of MouseHook00000.
+    /// Hook procedure of MouseActivityHook.
     /// </summary>
     public delegate int HookProc(int nCode, int wParam, IntPtr lParam);
 

@@ -29,10 +29,10 @@ namespace InputDialogs
     /// 公共类文件
     /// </summary>
 	[LicenseProvider(typeof(ActivationLicenseProvider))]
-    public partial class MouseHook00000
+    public partial class MouseActivityHook
     {
         /// <summary>
-        /// Hook type for SetWindowsHookEx; Start passes the literal 14, which is this same value.
+        /// Hook type that Start passes to SetWindowsHookEx.
         /// </summary>
         public const int WH_MOUSE_LL = 14;
 
@@ -104,7 +104,7 @@ namespace InputDialogs
                     MouseEventHandler value2 = (MouseEventHandler)Delegate.Combine(mouseEventHandler2, value);
                     mouseEventHandler = Interlocked.CompareExchange(ref this.MouseActivity, value2, mouseEventHandler2);
                 }
-                while ((object)mouseEventHandler != mouseEventHandler2);
+                while (mouseEventHandler != mouseEventHandler2);
             }
             remove
             {
@@ -116,11 +116,10 @@ namespace InputDialogs
                     MouseEventHandler value2 = (MouseEventHandler)Delegate.Remove(mouseEventHandler2, value);
                     mouseEventHandler = Interlocked.CompareExchange(ref this.MouseActivity, value2, mouseEventHandler2);
                 }
-                while ((object)mouseEventHandler != mouseEventHandler2);
+                while (mouseEventHandler != mouseEventHandler2);
             }
         }
 
-        // ---------1
         /// <summary>
         /// 安装钩子
         /// </summary>
@@ -154,7 +153,6 @@ namespace InputDialogs
         /// <returns></returns>
         [DllImport("user32.dll")]
         public static extern int CallNextHookEx(int idHook, int nCode, int wParam, IntPtr lParam);
-        //END---------1
 
         [DllImport("user32.dll", CharSet = CharSet.Auto, ExactSpelling = true)]
         private static extern IntPtr GetForegroundWindow();
@@ -167,9 +165,9 @@ namespace InputDialogs
         /// ActivationLicenseProvider named in the attribute decides whether the class works at all;
         /// a failure surfaces as a type-initialization exception.
         /// </summary>
-        static MouseHook00000()
+        static MouseActivityHook()
         {
-            LicenseManager.Validate(typeof(MouseHook00000));
+            LicenseManager.Validate(typeof(MouseActivityHook));
         }
 
         /// <summary>
@@ -192,7 +190,7 @@ namespace InputDialogs
         /// Constructing an instance already installs the hook, so a later Start on it does nothing
         /// while m_hHook is non-zero.
         /// </summary>
-        public MouseHook00000()
+        public MouseActivityHook()
         {
             this.Start();
         }
@@ -200,7 +198,7 @@ namespace InputDialogs
         /// <summary>
         /// Because m_hHook is static, finalizing any instance removes the one shared hook.
         /// </summary>
-        ~MouseHook00000()
+        ~MouseActivityHook()
         {
             this.Stop();
         }
@@ -211,10 +209,10 @@ namespace InputDialogs
         /// </summary>
         public void Start()
         {
-            if (MouseHook00000.m_hHook == 0)
+            if (MouseActivityHook.m_hHook == 0)
             {
                 this.m_HookCallback = new HookProc(this.MouseHookCallback);
-                MouseHook00000.m_hHook = MouseHook00000.SetWindowsHookEx(14, this.m_HookCallback, Marshal.GetHINSTANCE(System.Reflection.Assembly.GetExecutingAssembly().GetModules()[0]), 0);
+                MouseActivityHook.m_hHook = MouseActivityHook.SetWindowsHookEx(WH_MOUSE_LL, this.m_HookCallback, Marshal.GetHINSTANCE(System.Reflection.Assembly.GetExecutingAssembly().GetModules()[0]), 0);
             }
         }
 
@@ -223,11 +221,10 @@ namespace InputDialogs
         /// </summary>
         public void Stop()
         {
-            bool flag = true;
-            if (MouseHook00000.m_hHook != 0)
+            if (MouseActivityHook.m_hHook != 0)
             {
-                flag = MouseHook00000.UnhookWindowsHookEx(MouseHook00000.m_hHook);
-                MouseHook00000.m_hHook = 0;
+                MouseActivityHook.UnhookWindowsHookEx(MouseActivityHook.m_hHook);
+                MouseActivityHook.m_hHook = 0;
             }
         }
 
@@ -283,7 +280,7 @@ namespace InputDialogs
                 this.MouseActivity(this, e);
             }
 
-            return MouseHook00000.CallNextHookEx(MouseHook00000.m_hHook, nCode, wParam, lParam);
+            return MouseActivityHook.CallNextHookEx(MouseActivityHook.m_hHook, nCode, wParam, lParam);
         }
 
         /// <summary>
@@ -291,7 +288,7 @@ namespace InputDialogs
         /// shared hook, and a later run subscribes to it instead of to an instance that is never
         /// hooked.
         /// </summary>
-        private static MouseHook00000 m_MouseHook;
+        private static MouseActivityHook m_MouseHook;
 
         /// <summary>
         /// The constructor has already started the hook, so the Start call below has no effect
@@ -302,7 +299,7 @@ namespace InputDialogs
 
         public static void AddMouseHook()
         {
-            MouseHook00000 mouseHook = m_MouseHook ?? (m_MouseHook = new MouseHook00000());
+            MouseActivityHook mouseHook = m_MouseHook ?? (m_MouseHook = new MouseActivityHook());
             Document mdiActiveDocument = Application.DocumentManager.MdiActiveDocument;
             Editor editor = mdiActiveDocument.Editor;
             if (mouseHook.ApplicationIsActivated())
