@@ -28,7 +28,7 @@ namespace InputDialogs
 			textBox1.Focus();
 			textBox1.SelectAll();
 		}
-        private void button1_Click(object sender, System.EventArgs e)
+        private void button12_Click(object sender, System.EventArgs e)
         {
             Comm.wzkBiaoZhu_InPutText = textBox1.Text;
             Close();
@@ -44,10 +44,10 @@ namespace InputDialogs
             }
             if (e.KeyCode == System.Windows.Forms.Keys.F1)
             {
-                string ZengGaiKongZhi = Comm.ProgramPath + @"\" +@"操作文字_描诏符.txt";
-                if (!File.Exists(ZengGaiKongZhi))
+                string helpFilePath = Comm.ProgramPath + @"\" +@"操作文字_描诏符.txt";
+                if (!File.Exists(helpFilePath))
                 {
-                    FileStream fs1 = new FileStream(ZengGaiKongZhi, System.IO.FileMode.Create, System.IO.FileAccess.Write);
+                    FileStream fs1 = new FileStream(helpFilePath, System.IO.FileMode.Create, System.IO.FileAccess.Write);
                     StreamWriter sw1 = new StreamWriter(fs1);
 
                     sw1.WriteLine(@"十二脉经筋: //");
@@ -60,7 +60,7 @@ namespace InputDialogs
                 }
                 else
                 {
-                    FileStream fs1 = new FileStream(ZengGaiKongZhi, System.IO.FileMode.Truncate, System.IO.FileAccess.Write);
+                    FileStream fs1 = new FileStream(helpFilePath, System.IO.FileMode.Truncate, System.IO.FileAccess.Write);
                     StreamWriter sw1 = new StreamWriter(fs1);
 
                     sw1.WriteLine(@"十二脉经筋: //");
@@ -100,7 +100,7 @@ namespace InputDialogs
             this.button12 = new System.Windows.Forms.Button();
 			this.SuspendLayout();
 
-            this.textBox1.Font = new Font("宋体", 14.25F, ((FontStyle.Regular)), GraphicsUnit.Point, 134);
+            this.textBox1.Font = new Font("宋体", 14.25F, FontStyle.Regular, GraphicsUnit.Point, 134);
             this.textBox1.Location = new System.Drawing.Point(7, 8);
             this.textBox1.Name = "textBox1";
             this.textBox1.Size = new System.Drawing.Size(268, 29);
@@ -114,7 +114,7 @@ namespace InputDialogs
             this.button12.TabIndex = 1;
             this.button12.Text = "确定";
             this.button12.UseVisualStyleBackColor = true;
-            this.button12.Click += new System.EventHandler(this.button1_Click);
+            this.button12.Click += new System.EventHandler(this.button12_Click);
 
 			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
@@ -172,10 +172,10 @@ namespace InputDialogs
                 // Handled keeps the key from the text box's own binding of this handler, which
                 // KeyPreview would otherwise run a second time.
                 e.Handled = true;
-                string ZengGaiKongZhi = Comm.ProgramPath + @"\" +@"操作文字_描诏符.txt";
-                if (!File.Exists(ZengGaiKongZhi))
+                string helpFilePath = Comm.ProgramPath + @"\" +@"操作文字_描诏符.txt";
+                if (!File.Exists(helpFilePath))
                 {
-                    FileStream fs1 = new FileStream(ZengGaiKongZhi, System.IO.FileMode.Create, System.IO.FileAccess.Write);
+                    FileStream fs1 = new FileStream(helpFilePath, System.IO.FileMode.Create, System.IO.FileAccess.Write);
                     StreamWriter sw1 = new StreamWriter(fs1);
                     sw1.WriteLine("中医符号描述: //");
                     sw1.WriteLine("分时描述: //");
@@ -184,7 +184,7 @@ namespace InputDialogs
                 }
                 else
                 {
-                    FileStream fs1 = new FileStream(ZengGaiKongZhi, System.IO.FileMode.Truncate, System.IO.FileAccess.Write);
+                    FileStream fs1 = new FileStream(helpFilePath, System.IO.FileMode.Truncate, System.IO.FileAccess.Write);
                     StreamWriter sw1 = new StreamWriter(fs1);
                     sw1.WriteLine("中医符号描述: //");
                     sw1.WriteLine("分时描述: //");
@@ -221,7 +221,7 @@ namespace InputDialogs
             // 
             // textBox1
             // 
-            this.textBox1.Font = new Font("宋体", 14.25F, ((FontStyle.Regular)), GraphicsUnit.Point, 134);
+            this.textBox1.Font = new Font("宋体", 14.25F, FontStyle.Regular, GraphicsUnit.Point, 134);
             this.textBox1.Location = new System.Drawing.Point(6, 3);
             this.textBox1.Multiline = true;
             this.textBox1.Name = "textBox1";
