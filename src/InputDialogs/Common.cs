@@ -175,7 +175,7 @@ namespace InputDialogs
             {
                 // AddTextStyle commits its nested transaction before this id is stored on the text
                 // below.
-                styleId = styleId = db.AddTextStyle(textStyleName);
+                styleId = db.AddTextStyle(textStyleName);
                 BlockTable blkTab = trans.GetObject(db.BlockTableId, OpenMode.ForRead) as BlockTable;
                 BlockTableRecord blkRec = trans.GetObject(blkTab[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
                 DBText text = new DBText();

@@ -154,12 +154,12 @@ namespace InputDialogs
                                 // format; it seeds the form when the dimension has no override
                                 // text.
                                 string wzkOldText = d.Measurement.ToString(ResourceDecryptor.DecryptString(208));
-                                string sSssStr = d.DimensionText;
+                                string dimensionText = d.DimensionText;
                                 // Non-empty DimensionText is an existing override; in that case
                                 // the form is shown with SetTextRedColor applied.
-                                if (sSssStr != "")
+                                if (dimensionText != "")
                                 {
-                                    Comm.wzkBiaoZhu_InPutText = sSssStr;
+                                    Comm.wzkBiaoZhu_InPutText = dimensionText;
                                     SingleLineInputForm f = new SingleLineInputForm();
                                     f.SetTextRedColor();
                                     f.StartPosition = FormStartPosition.CenterScreen;
@@ -218,11 +218,11 @@ namespace InputDialogs
                 {
                     newStr = e.GlobalCommandName.ToUpper().Trim();
                 }
-                // Chinese wins when a name is in both kinds of list, because bool1 is tested
+                // Chinese wins when a name is in both kinds of list, because toChinese is tested
                 // first. A name in none of the three lists leaves the input language as it is.
-                bool bool1 = (Comm.ShuRuFa_AdditionalCommand2CN.Contains(newStr) || Comm.ShuRuFa_DefaultCommand2CN.Contains(newStr));
-                bool bool2 = Comm.ShuRuFa_DefaultCommand2EN.Contains(newStr);
-                if (bool1)
+                bool toChinese = (Comm.ShuRuFa_AdditionalCommand2CN.Contains(newStr) || Comm.ShuRuFa_DefaultCommand2CN.Contains(newStr));
+                bool toEnglish = Comm.ShuRuFa_DefaultCommand2EN.Contains(newStr);
+                if (toChinese)
                 {
                     // Here any exception is swallowed, whereas the English branch below catches
                     // only GrxCAD.Runtime.Exception.
@@ -233,7 +233,7 @@ namespace InputDialogs
                     catch (System.Exception ex)
                     { }
                 }
-                else if (bool2)
+                else if (toEnglish)
                 {
                     try
                     {
@@ -307,8 +307,8 @@ namespace InputDialogs
             PromptSelectionResult Rt = ed.SelectImplied();
             if (Rt.Status == PromptStatus.OK)
             {
-                ObjectId[] O = (Rt.Value).GetObjectIds();
-                string m = ResourceDecryptor.DecryptString(252) + O.Length.ToString() + ResourceDecryptor.DecryptString(256);
+                ObjectId[] ids = Rt.Value.GetObjectIds();
+                string m = ResourceDecryptor.DecryptString(252) + ids.Length.ToString() + ResourceDecryptor.DecryptString(256);
                 ed.WriteMessage(m);
             }
         }
@@ -402,8 +402,8 @@ namespace InputDialogs
                 SelectionSet Selset = rst.Value;
                 if (rst.Status == PromptStatus.OK)
                 {
-                    int itemp = rst.Value.GetObjectIds().Count();
-                    if (itemp == 1)
+                    int count = rst.Value.GetObjectIds().Count();
+                    if (count == 1)
                     {
                         ObjectId entId = rst.Value.GetObjectIds()[0];
                         using (var Acctrans = db.TransactionManager.StartTransaction())
