@@ -231,9 +231,9 @@ namespace InputDialogs
         /// <summary>
         /// Called by user32 for each low-level mouse event. An event is raised only when this
         /// process is in the foreground, nCode is non-negative and a handler exists; for example,
-        /// wParam 516 gives MouseButtons.Right with one click at the hooked screen point. In every
-        /// case the message is passed on through CallNextHookEx, so other hooks and the target
-        /// window still receive it.
+        /// WM_RBUTTONDOWN gives MouseButtons.Right with one click at the hooked screen point. In
+        /// every case the message is passed on through CallNextHookEx, so other hooks and the
+        /// target window still receive it.
         /// </summary>
         private int MouseHookCallback(int nCode, int wParam, IntPtr lParam)
         {
